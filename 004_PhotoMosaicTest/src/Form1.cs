@@ -159,7 +159,7 @@ namespace PhotoMosaicTest
 		{
 			try
 			{
-				if(p_Param.db_images_usage==EDbImageUsage.UseDBTileDistance)
+				if(p_Param.db_images_usage==EDbImageUsage.BlockWithDistance)
 					PMWorkClass.DoMatching(new MosaicH(PMWorkClass.DB));
 				else
 					PMWorkClass.DoMatching();

@@ -9,8 +9,6 @@ using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Runtime.Serialization.Formatters.Soap;
 using ImagesHandler;
-using CustomControls.Utils;
-using CustomControls.Controls;
 
 
 namespace PhotoMosaicTest
@@ -620,7 +618,7 @@ namespace PhotoMosaicTest
 		{
 			if(openFileDialogImageCollection.ShowDialog(this) == DialogResult.OK)
 			{
-				m_ImagesCollection = FileDB.FromFile(openFileDialogImageCollection.FileName);
+				m_ImagesCollection = (ArrayList)FileDB.FromFile(openFileDialogImageCollection.FileName);
 				
 				if(m_ImagesCollection != null)
 				{
