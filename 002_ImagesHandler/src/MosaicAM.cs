@@ -60,18 +60,20 @@ namespace ImagesHandler
 				}
 				else
 					usableCount=candidates.Count;
-				// Once the query returns every tile, widening cannot help; about one candidate in
-				// ten is picked at random to be usable, and the loop stops.
+				// Once the query returns every tile, widening cannot help; when near-equal tiles
+				// are avoided, about one candidate in ten is picked at random to be usable, and
+				// the loop stops.
 				if (usableCount+unusableCount==m_AssMemory.Count)
 
 				{
-					for (int i=0;i<candidates.Count;i++)
-					{
-						bool isUsable=false;
-						if (R.NextDouble()<=0.1)
-							isUsable=true;
-						((ImageLink)candidates[i]).usable=isUsable;
-					}
+					if (AvoidUsingNearEqualTiles)
+						for (int i=0;i<candidates.Count;i++)
+						{
+							bool isUsable=false;
+							if (R.NextDouble()<=0.1)
+								isUsable=true;
+							((ImageLink)candidates[i]).usable=isUsable;
+						}
 
 					break;
 				}

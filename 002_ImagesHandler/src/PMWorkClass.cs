@@ -86,10 +86,7 @@ namespace ImagesHandler
 				}
 			}
 			pmosaic.MinTileDistance = m_Param.MinTileDistance;
-			if (m_Param.db_images_usage == EDbImageUsage.BlockWithDistance)
-			{
-				pmosaic.AvoidUsingNearEqualTiles = true;
-			}
+			pmosaic.AvoidUsingNearEqualTiles = m_Param.db_images_usage == EDbImageUsage.BlockWithDistance;
 			ArrayList OutputList = pmosaic.MatchBlockList(SourceBlocks);
 			
 			DateTime SearchEndTime = DateTime.Now;

@@ -729,6 +729,31 @@ namespace PhotoMosaicTest
 
 		private void menuItemColorsDistribution_Click(object sender, System.EventArgs e)
 		{
+			if(m_ImagesCollection == null || m_ImagesCollection.Count == 0)
+			{
+				System.Windows.Forms.MessageBox.Show(this,"The collection has no processed images", "Image Mosaic");
+				return;
+			}
+			double[] ColMin = new double[3];
+			double[] ColMax = new double[3];
+			for(int col=0;col<3;col++)
+			{
+				ColMin[col] = Double.MaxValue;
+				ColMax[col] = Double.MinValue;
+			}
+			foreach(ImageLink imgl in m_ImagesCollection)
+			{
+				float[] cie = imgl.m_info.CIELabMean;
+				for(int col=0;col<3;col++)
+				{
+					ColMin[col] = Math.Min(ColMin[col], cie[col]);
+					ColMax[col] = Math.Max(ColMax[col], cie[col]);
+				}
+			}
+			string str = "";
+			for(int col=0;col<3;col++)
+				str += " Component"+col+" Min="+ColMin[col]+" Max="+ColMax[col];
+			System.Windows.Forms.MessageBox.Show(this,"CIELAB Compnents:"+str, "Image Mosaic");
 		}
 
 		private void buttonClose_Click(object sender, System.EventArgs e)
