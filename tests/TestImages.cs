@@ -17,9 +17,18 @@ namespace PhotoMosaic.Tests
 	/// </summary>
 	static class TestImages
 	{
+		static readonly string Root = Path.Combine(Path.GetTempPath(), "pmtest");
+
+		// The folders of the last run go when a new run starts.
+		static TestImages()
+		{
+			if (Directory.Exists(Root))
+				Directory.Delete(Root, true);
+		}
+
 		public static string NewFolder()
 		{
-			string dir = Path.Combine(Path.GetTempPath(), "pmtest_" + Guid.NewGuid().ToString("N"));
+			string dir = Path.Combine(Root, Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
 			return dir;
 		}
