@@ -46,24 +46,35 @@ namespace PhotoMosaic.Tests
 			}
 		}
 
-		[Fact]
-		public void UseTileDistanceUsesEachImageOnceAndRefusesTooManyBlocks()
+		[Theory]
+		[InlineData(64, 32)]	// 8 blocks
+		[InlineData(16, 16)]	// one block
+		[InlineData(64, 48)]	// as many blocks as images
+		public void AllowOnlyOnceUsesEachImageOnceAndRefusesTooManyBlocks(int width, int height)
 		{
 			ArrayList db = TestImages.Collection(TestImages.NewFolder(), 12);
-			AlgorithmParameters p = Parameters(EDbImageUsage.BlockWithDistance, new Size(64, 32));
-			Bitmap source = TestImages.Flat(64, 32, Color.Olive);
-			PMWorkClass.SetUp(db, source, p);
-			PMWorkClass.DoMatching(new MosaicH(PMWorkClass.DB));
+			AlgorithmParameters p = Parameters(EDbImageUsage.AllowOnlyOnce, new Size(width, height));
+			Bitmap source = new Bitmap(width, height);
+			for (int x = 0; x < width; x++)
+				for (int y = 0; y < height; y++)
+					source.SetPixel(x, y, TestImages.Palette(x / 5 + y / 7));
+			int blocks = (width / 16) * (height / 16);
+			// The scatter search is random; one run may pass by chance.
+			for (int run = 0; run < 4; run++)
+			{
+				PMWorkClass.SetUp(db, source, p);
+				PMWorkClass.DoMatching(new MosaicH(PMWorkClass.DB));
 
-			Hashtable used = new Hashtable();
-			foreach (AreaInfo area in PMWorkClass.OutputInfo)
-				used[area.Info] = area;
-			Assert.Equal(8, PMWorkClass.OutputInfo.Count);
-			Assert.Equal(8, used.Count);
+				Hashtable used = new Hashtable();
+				foreach (AreaInfo area in PMWorkClass.OutputInfo)
+					used[area.Info] = area;
+				Assert.Equal(blocks, PMWorkClass.OutputInfo.Count);
+				Assert.Equal(blocks, used.Count);
+			}
 
-			PMWorkClass.SetUp(db.GetRange(0, 7), source, p);
+			PMWorkClass.SetUp(db.GetRange(0, blocks - 1), source, p);
 			Exception e = Assert.Throws<Exception>(() => PMWorkClass.DoMatching(new MosaicH(PMWorkClass.DB)));
-			Assert.Equal("The number of blocks to be assigned (8), is greater than  size of db (7)", e.Message);
+			Assert.Equal("The number of blocks to be assigned (" + blocks + "), is greater than  size of db (" + (blocks - 1) + ")", e.Message);
 		}
 
 		[Theory]

@@ -182,14 +182,20 @@ namespace Heuristics
             RefSetUnion();
         }
         /// <summary>
-        /// Copies both sets into RefSet; a null diverse slot takes the previous non-null entry so
-        /// later code never meets null there, except leading slots before the first one.
+        /// Copies both sets into RefSet; a null elite or diverse slot takes the previous non-null
+        /// entry so later code never meets null there.
         /// </summary>
         private void RefSetUnion()
         {
-            for (int i = 0; i < p_b1; i++)
-                RefSet[i] = RefSet1[i];
             ISolution last_solution = null;
+            for (int i = 0; i < p_b1; i++)
+            {
+                if (RefSet1[i] == null)
+                    RefSet1[i] = last_solution;
+                else
+                    last_solution = RefSet1[i];
+                RefSet[i] = RefSet1[i];
+            }
             for (int i = 0; i < p_b2; i++)
             {
                 if (RefSet2[i] == null)

@@ -542,6 +542,8 @@ namespace IMHeuristics
 			{
 				int index = (int)raros[i];
 				int new_item = s2._x[index];
+				if (s._x[index] == new_item)
+					continue;
 				object o = combined_ht[new_item];
 				
 

@@ -152,14 +152,15 @@ namespace PhotoMosaicTest
         }
 		public static string ImageFilter="Image Files(*.bmp;*.jpg;*.gif;*.tif;*.png)|*.bmp;*.jpg;*.jpeg;*.gif;*.tif;*.tiff;*.png|All files (*.*)|*.*";
 		/// <summary>
-		/// Runs on the worker thread. With the "Use Tile Distance" option a MosaicH heuristic built
-		/// on PMWorkClass.DB is passed to the matcher; other options use the default matching.
+		/// Runs on the worker thread. With the "Allow an image be used only once" option a MosaicH
+		/// heuristic built on PMWorkClass.DB is passed to the matcher; other options use the default
+		/// matching.
 		/// </summary>
 		private void StartMosaicAlgorithm()
 		{
 			try
 			{
-				if(p_Param.db_images_usage==EDbImageUsage.BlockWithDistance)
+				if(p_Param.db_images_usage==EDbImageUsage.AllowOnlyOnce)
 					PMWorkClass.DoMatching(new MosaicH(PMWorkClass.DB));
 				else
 					PMWorkClass.DoMatching();
