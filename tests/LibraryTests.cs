@@ -64,6 +64,22 @@ namespace PhotoMosaic.Tests
 		}
 
 		[Fact]
+		public void UserSettingsAreSavedWithoutThePassword()
+		{
+			string xml = Path.Combine(TestImages.NewFolder(), "connection.xml");
+			ConnectionSettings saved = new ConnectionSettings();
+			saved.login = "ann";
+			saved.password = "s3cret";
+
+			Assert.True(saved.SaveSettings(xml));
+			Assert.DoesNotContain("s3cret", File.ReadAllText(xml));
+			Assert.Equal("s3cret", saved.password);
+			ConnectionSettings read = (ConnectionSettings)MySettings.ReadSettings(xml);
+			Assert.Equal("ann", read.login);
+			Assert.Null(read.password);
+		}
+
+		[Fact]
 		public void FileToMemSavesAndReadsBytes()
 		{
 			string file = Path.Combine(TestImages.NewFolder(), "data.bin");

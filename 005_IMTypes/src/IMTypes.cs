@@ -27,9 +27,8 @@ using System.IO;
 			try
 			{
 				IFormatter		writer	= new SoapFormatter();
-				Stream		stream	= new FileStream(fileName,FileMode.Create,FileAccess.Write,FileShare.None);
-                writer.Serialize(stream, this);
-				stream.Close();
+				using (Stream	stream	= new FileStream(fileName,FileMode.Create,FileAccess.Write,FileShare.None))
+	                writer.Serialize(stream, this);
 			}
 			catch(Exception)
 			{
@@ -73,6 +72,8 @@ using System.IO;
 	{
 		public string login;
 		public string password;
+		[NonSerialized]
+		private string kept_password;
 
 		public IMUser(string l_login,string l_password)
 		{
@@ -82,6 +83,21 @@ using System.IO;
 
 		public IMUser() : base()
 		{
+		}
+
+		// The settings file gets the password element empty: the password is taken out while the
+		// object is written and put back afterwards.
+		[OnSerializing]
+		private void HidePassword(StreamingContext context)
+		{
+			kept_password	= password;
+			password		= null;
+		}
+
+		[OnSerialized]
+		private void RestorePassword(StreamingContext context)
+		{
+			password		= kept_password;
 		}
 
 	}
@@ -163,10 +179,9 @@ public	class ConnectionSettings : IMUser
 				fs.Close();
 
 		/// open and write
-				fs = new FileStream(path, FileMode.Truncate,
-					FileAccess.Write, FileShare.ReadWrite, 10000, false);			
-				fs.Write(filedata,0, filedata.Length);
-				fs.Close();
+				using (fs = new FileStream(path, FileMode.Truncate,
+					FileAccess.Write, FileShare.ReadWrite, 10000, false))
+					fs.Write(filedata,0, filedata.Length);
 			}
 			catch( Exception ex)
 			{
@@ -266,9 +281,8 @@ public	class ConnectionSettings : IMUser
 			try
 			{
 				IFormatter	writer	= new SoapFormatter();
-				Stream		stream	= new FileStream(fileName,FileMode.Create,FileAccess.Write,FileShare.None);
-                writer.Serialize(stream, this);
-				stream.Close();
+				using (Stream	stream	= new FileStream(fileName,FileMode.Create,FileAccess.Write,FileShare.None))
+	                writer.Serialize(stream, this);
 			}
 			catch(Exception)
 			{
