@@ -30,6 +30,17 @@ namespace PhotoMosaic.Tests
 				Assert.Equal(a.m_info.CIELabMean, b.m_info.CIELabMean);
 			}
 			Assert.Equal(5, new ImageCollectionsSettings().LoadCollection(fdb).Count);
+			// With no size asked for, the picture comes at its own size.
+			Assert.Equal(new Size(32, 24), ((ImageFileLink)opened[0]).GetLinkedBitmap().Size);
+
+			// A name kept relative to the collection file is found from another folder.
+			string cwd = Directory.GetCurrentDirectory();
+			Directory.SetCurrentDirectory(dir);
+			ArrayList relative = ImageFileLink.FromFileList(new string[] { "tile1.png" }, 4);
+			Directory.SetCurrentDirectory(cwd);
+			TestImages.Save(relative, fdb);
+			ImageFileLink link = (ImageFileLink)((ArrayList)FileDB.FromFile(fdb))[0];
+			Assert.Equal(new Size(16, 12), link.GetLinkedBitmap(16, 12).Size);
 		}
 
 		[Fact]
@@ -54,11 +65,7 @@ namespace PhotoMosaic.Tests
 		{
 			string dir = TestImages.NewFolder();
 			string fdb = Path.Combine(dir, "tiles.fdb");
-			TestImages.Save(TestImages.Collection(dir, 3), fdb);
-			ImSettings saved = new ImSettings();
-			saved.LastSourceImage = Path.Combine(dir, "source.jpg");
-			saved.LastCollectionSet = new ImageCollectionsSettings();
-			saved.LastCollectionSet.LocalCollections.Add(new ImageFileDBInfo(fdb, 0));
+			ImSettings saved = TestImages.Settings(dir, "source.jpg", 3);
 			string xml = Path.Combine(dir, "IMPersonalSettings.xml");
 
 			Assert.True(saved.SaveSettings(xml));

@@ -39,6 +39,9 @@ namespace PhotoMosaic.Tests
 
 				Assert.Equal(new Size(130, 98), PMWorkClass.OutputImage.Size);
 				Assert.Equal(12, PMWorkClass.OutputInfo.Count);
+				// Scaled blocks are 32x39 wide; the last column and row reach the output's edges.
+				Rectangle last = ((AreaInfo)PMWorkClass.OutputInfo[11]).Area;
+				Assert.Equal(new Point(130, 98), new Point(last.Right, last.Bottom));
 			}
 			finally
 			{

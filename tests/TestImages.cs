@@ -5,6 +5,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using ImagesHandler;
+using PhotoMosaicTest;
 using Xunit;
 
 // PMWorkClass and ImageBlockInfo.UseCIELABMetrics are static, so the tests run one at a time.
@@ -67,6 +68,21 @@ namespace PhotoMosaic.Tests
 			for (int i = 0; i < count; i++)
 				colors[i] = Palette(i);
 			return Collection(dir, colors);
+		}
+
+		/// <summary>
+		/// Settings as the program keeps them: a source image in dir and one collection of count
+		/// tiles saved there as tiles.fdb; its image count is left 0 until the collections load.
+		/// </summary>
+		public static ImSettings Settings(string dir, string source, int count)
+		{
+			string fdb = Path.Combine(dir, "tiles.fdb");
+			Save(Collection(dir, count), fdb);
+			ImSettings settings = new ImSettings();
+			settings.LastSourceImage = Path.Combine(dir, source);
+			settings.LastCollectionSet = new ImageCollectionsSettings();
+			settings.LastCollectionSet.LocalCollections.Add(new ImageFileDBInfo(fdb, 0));
+			return settings;
 		}
 
 		/// <summary>

@@ -95,10 +95,9 @@ namespace ImagesHandler
 		public static Color ConvexCombination(Color TX0Y0, Color TX1Y0, 
 			Color TX0Y1, Color TX1Y1, double p0, double p1)
 		{
-			Color C1 = ConvexCombination(ConvexCombination(TX0Y0, TX1Y0, p0),
-				ConvexCombination(TX0Y0, TX0Y1, p1), 0.5);
-			Color C2 = ConvexCombination(C1, ConvexCombination(TX1Y0, TX1Y1, p0 * p1), 0.5);
-			return C2;
+			Color C1 = ConvexCombination(TX0Y0, TX1Y0, p0);
+			Color C2 = ConvexCombination(TX0Y1, TX1Y1, p0);
+			return ConvexCombination(C1, C2, p1);
 		}
 	}
 }

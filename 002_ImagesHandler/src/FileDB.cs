@@ -21,12 +21,15 @@ namespace ImagesHandler
 		{
 			try
 			{
-				Stream s = File.Open(FileName, FileMode.Open);
-				BinaryFormatter bf = new BinaryFormatter();
-				bf.Binder = new CollectionBinder();
-				object o = bf.Deserialize(s);
+				object o;
+				// Opened for reading only, so a read-only collection file opens too.
+				using (Stream s = File.Open(FileName, FileMode.Open, FileAccess.Read))
+				{
+					BinaryFormatter bf = new BinaryFormatter();
+					bf.Binder = new CollectionBinder();
+					o = bf.Deserialize(s);
+				}
 				ArrayList ol = (ArrayList)o;
-				s.Close();
 				for(int i = 0; i < ol.Count; i++)
 				{
 					ImageFileLink mol = (ImageFileLink)ol[i];

@@ -59,11 +59,13 @@ namespace ImagesHandler
 
 		protected DoubleBitmap GetDoubleBitmap(int lx, int ly)
 		{
-			DoubleBitmap b = (DoubleBitmap)Table[m_FileName.GetHashCode()];
+			// FileName resolves a name kept relative to the collection file.
+			string fileName = FileName;
+			DoubleBitmap b = (DoubleBitmap)Table[fileName.GetHashCode()];
 			if (b == null || b.CacheSufficient(lx, ly) == false)
 			{
 				b = new DoubleBitmap();
-				Bitmap bm_original = (Bitmap)System.Drawing.Image.FromFile(m_FileName);
+				Bitmap bm_original = (Bitmap)System.Drawing.Image.FromFile(fileName);
 				b.OriginalSize = bm_original.Size;
 				if (lx < (1 + b.OriginalSize.Width / 4) &&
 					ly < (1 + b.OriginalSize.Height / 4)) // then reduce size to 2 times size
@@ -79,23 +81,24 @@ namespace ImagesHandler
 						Graphics gr = Graphics.FromImage(b.Original);
 						RenderMatching.SetGraphicsProperties(gr);
 						gr.DrawImage(bm_original, 0, 0, b.Original.Width, b.Original.Height);
+						gr.Dispose();
 					}
+					bm_original.Dispose();
 				}
 				else
 				{
 					b.Original = bm_original;
 				}
-				if (Table[m_FileName.GetHashCode()] == null)
-				{
-					Table.Add(m_FileName.GetHashCode(), b);
-				}
+				// A reload for a larger size replaces the cached entry.
+				Table[fileName.GetHashCode()] = b;
 			}
 			return b;
 		}
 
 		public override Bitmap GetLinkedBitmap()
 		{
-			DoubleBitmap b = GetDoubleBitmap(0, 0);
+			// With no size asked for, the image is kept at its own size.
+			DoubleBitmap b = GetDoubleBitmap(ImageSize.Width, ImageSize.Height);
 			m_Bitmap = b.Original;
 			return m_Bitmap;
 		}
@@ -116,6 +119,7 @@ namespace ImagesHandler
 				gr.CompositingQuality = CompositingQuality.AssumeLinear;
 				gr.CompositingMode = CompositingMode.SourceCopy;
 				gr.DrawImage(b.Original, 0, 0, lx, ly);
+				gr.Dispose();
 			}
 			return b.Stretched;
 		}
@@ -134,6 +138,7 @@ namespace ImagesHandler
 					fl.m_info = t.Calculate(Rank);
 					fl.ImageAspectRatio = (float)b.Width / b.Height;
 					fl.ImageSize = b.Size;
+					b.Dispose();
 				}
 			}
 			catch	{}

@@ -30,6 +30,8 @@ namespace ImagesHandler
 				}
 			
 			D=D/(b1.Width*b1.Height);
+			if (b1!=b_1)
+				b1.Dispose();
 			return D;
 			}
 	}

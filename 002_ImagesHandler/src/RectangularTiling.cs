@@ -36,6 +36,7 @@ namespace ImagesHandler
 				gr.DrawLine(p, rect.Left, rect.Top + i,
 					rect.Right, rect.Top + i);
 			}
+			p.Dispose();
 		}
 	}
 }

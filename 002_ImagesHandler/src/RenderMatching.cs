@@ -59,7 +59,8 @@ namespace ImagesHandler
 
 			InfoList=new ArrayList();
 			// Scale factors from source to output size; each source block maps onto an output
-			// block of the scaled size, truncated to whole pixels.
+			// block of the scaled size, truncated to whole pixels, and the last one in a row or
+			// column reaches to the output edge.
 			double Rx=(double)(m_params.OutputSize.Width)/(double)(m_SourceImageSize.Width);
 			double Ry=(double)(m_params.OutputSize.Height)/(double)(m_SourceImageSize.Height);
 
@@ -84,10 +85,10 @@ namespace ImagesHandler
 				{
 					int bsx=BlockSize.Width;
 					int bsy=BlockSize.Height;
-					// The last output block in a row or column is clipped to the output edge.
-					if (i+BlockSize.Width>=outImage.Width)
+					// The last output block in a row or column ends at the output edge.
+					if (ii+m_params.SourceBlockSize.Width>=m_SourceImageSize.Width)
 						bsx=outImage.Width-i;
-					if (j+BlockSize.Height>=outImage.Height)
+					if (jj+m_params.SourceBlockSize.Height>=m_SourceImageSize.Height)
 						bsy=outImage.Height-j;
 
 					Bitmap B=((ImageLink)m_MatchingList[k]).GetLinkedBitmap(bsx,bsy);
@@ -105,6 +106,7 @@ namespace ImagesHandler
 				GC.Collect();
 
 			}
+			gr.Dispose();
 
 			return outImage;
 
@@ -180,6 +182,7 @@ namespace ImagesHandler
 			// The clip keeps the drawn block inside its own rectangle.
 			gr.SetClip(new Rectangle(x,y,B.Width,B.Height));
 				gr.DrawImageUnscaled(B,x,y);
+			B.Dispose();
 		}
 
 	}
