@@ -50,9 +50,9 @@ namespace Heuristics
             int val=amoeba(ref p,ref y, ftol) ;
             
             fmin=double.MaxValue;
-            ihi=-1;
+            ihi=0;
             // Picks the lowest vertex whether amoeba converged or ran out of budget; the return
-            // code is not used.
+            // code is not used. Where no value is below double.MaxValue, the first vertex is kept.
             for (j=0;j<=ndim;j++) { 
                 if (y[j]<fmin) { 																											
                     fmin=y[j];

@@ -85,6 +85,7 @@ namespace Heuristics
                             if (diversity > d[0].Value)
                             {
                                 RefSet2[(int)d[0].Info] = s;
+                                RefSetUnion();
                             }
                         }
                     }
