@@ -116,7 +116,7 @@ namespace IMHeuristics
 			{
 				// Picks a random block still in positions so blocks are filled in random order;
 				// each chosen image is marked unusable, keeping images distinct.
-				int ri = SGenerator.Next(m_BlockList.Count-1-i);
+				int ri = SGenerator.Next(m_BlockList.Count-i);
 				int indice=(int)positions[ri];
 				positions.RemoveAt(ri);
 
@@ -811,6 +811,7 @@ namespace IMHeuristics
 		{
 			System.IO.StreamReader sr = System.IO.File.OpenText(filename);
 			string text = sr.ReadToEnd();
+			sr.Close();
 			IMSolution s = new IMSolution(m_solution_size);
 			int M=m_solution_size.Height * m_solution_size.Width;
 			int count=0;
