@@ -1030,7 +1030,19 @@ namespace PhotoMosaicTest
 			if(od.ShowDialog()==DialogResult.OK)
 			{
 				textImageFile.Text=od.FileName;
-				tiledUserPictureBoxOriginal.Image=Image.FromFile(textImageFile.Text);
+				// The image shown before is let go, so its file is not held open.
+				Image previous=tiledUserPictureBoxOriginal.Image;
+				try
+				{
+					tiledUserPictureBoxOriginal.Image=Image.FromFile(textImageFile.Text);
+				}
+				catch(Exception excp)
+				{
+					MessageBox.Show(this,"Cannot read the source image: "+excp.Message,"Image Mosaic");
+					return;
+				}
+				if(previous!=null)
+					previous.Dispose();
 				GetTiling();
 				this.Invalidate();
                 AppSettings.LastSourceImage = textImageFile.Text;
@@ -1059,7 +1071,11 @@ namespace PhotoMosaicTest
 			ImageBlockInfo.UseCIELABMetrics=checkBoxCIELab.Checked;
 			int nrank=int.Parse(textBoxRank.Text);
 			
+			// The source shown before is let go, so its file is not held open.
+			Image previous=tiledUserPictureBoxOriginal.Image;
 			tiledUserPictureBoxOriginal.Image=SourceImage;
+			if(previous!=null && previous!=SourceImage)
+				previous.Dispose();
 			GetTiling();
 			p_Param=new AlgorithmParameters();
 			p_Param.SourceBlockSize=m_Tiling.m_Size;
@@ -1097,9 +1113,19 @@ namespace PhotoMosaicTest
 			}
 			StatusProcessing();
 			// The source is reloaded from the path shown each run, so changes to the file on disk
-			// are picked up.
-			SourceImage=new Bitmap(textImageFile.Text);
-			GetUISettings();
+			// are picked up. A source that cannot be read or a setting that is not a number is
+			// reported, and the form goes back to idle.
+			try
+			{
+				SourceImage=new Bitmap(textImageFile.Text);
+				GetUISettings();
+			}
+			catch(Exception excp)
+			{
+				StatusIdle();
+				MessageBox.Show(this,"Cannot read the source image or the settings: "+excp.Message,"Image Mosaic");
+				return;
+			}
 			
 			// The worker gets a clone of the source bitmap, so the form's SourceImage stays usable
 			// on the UI thread while matching runs.
@@ -1146,13 +1172,21 @@ namespace PhotoMosaicTest
 
 		private void SaveOutputImage()
 		{
-			// The dialog is reset to PNG only on every save; the JPEG quality value is passed
-			// through whatever the chosen extension.
-			saveFileDialogImage.Filter="png files(*.png)|*.png";
-			saveFileDialogImage.AddExtension=false;
+			// A name typed without an extension gets the one of the chosen type; the JPEG quality
+			// value is used only for a jpg file.
+			saveFileDialogImage.Filter="png files(*.png)|*.png|jpg files(*.jpg)|*.jpg";
+			saveFileDialogImage.AddExtension=true;
 			if(saveFileDialogImage.ShowDialog()==DialogResult.OK)
 			{
-				PMWorkClass.SaveImage(tiledUserPictureBoxTransform.Image,saveFileDialogImage.FileName,(int)numericUpDownJpgQuality.Value);
+				// With no output yet, or a file that cannot be written, the save is reported as failed.
+				try
+				{
+					PMWorkClass.SaveImage(tiledUserPictureBoxTransform.Image,saveFileDialogImage.FileName,(int)numericUpDownJpgQuality.Value);
+				}
+				catch(Exception excp)
+				{
+					MessageBox.Show(this,"Cannot save the output: "+excp.Message,"Image Mosaic");
+				}
 			}
 		}
 		private void menuItemCIELabRanges_Click(object sender, System.EventArgs e)
@@ -1212,6 +1246,7 @@ namespace PhotoMosaicTest
 		{
 			statusBar1.Text="Status: Idle";
 			Match.Enabled=true;
+			buttonProcessSequence.Enabled=true;
 			progressBarWork.Value=0;
 			timer1.Enabled=false;
 		}
@@ -1224,6 +1259,8 @@ namespace PhotoMosaicTest
 		{
 			statusBar1.Text="Status: Processing";
 			Match.Enabled=false;
+			// The sequence shares PMWorkClass with the worker, so it waits until the run ends.
+			buttonProcessSequence.Enabled=false;
 		}
 
 		private void AbortThread()
@@ -1412,30 +1449,47 @@ namespace PhotoMosaicTest
 		/// </summary>
 		private void buttonProcessSequence_Click(object sender, System.EventArgs e)
 		{
-			// crreate the directory info
-			DirectoryInfo dirInfo=new DirectoryInfo(textBoxSequenceFolder.Text);
-			// select the image
-			FileInfo[] filesInfo=null;
-			// The wildcard text goes straight to GetFiles; with the default "*.jpg" the earlier
-			// "_" outputs also match on a later run.
-			filesInfo=dirInfo.GetFiles(textBoxWilcard.Text); 
-			for(int i=0;i<filesInfo.Length;i++)
+			try
 			{
-				SourceImage=new Bitmap(filesInfo[i].FullName);
-				GetUISettings();
-				// do the processing
-				PMWorkClass.SetUp(m_ImagesInfo,(Bitmap)SourceImage.Clone(),p_Param);
-				PMWorkClass.DoMatching();
-				// save the outoputs
-				string outputFileName=filesInfo[i].DirectoryName +Path.DirectorySeparatorChar+"_" +filesInfo[i].Name;
-				PMWorkClass.SaveImage(PMWorkClass.OutputImage,outputFileName,(int)numericUpDownJpgQuality.Value);
+				// crreate the directory info
+				DirectoryInfo dirInfo=new DirectoryInfo(textBoxSequenceFolder.Text);
+				// select the image
+				FileInfo[] filesInfo=null;
+				// The wildcard text goes straight to GetFiles; with the default "*.jpg" the earlier
+				// "_" outputs also match on a later run, so a "_" file beside its source is skipped.
+				filesInfo=dirInfo.GetFiles(textBoxWilcard.Text); 
+				for(int i=0;i<filesInfo.Length;i++)
+				{
+					if(filesInfo[i].Name.StartsWith("_") && File.Exists(Path.Combine(filesInfo[i].DirectoryName,filesInfo[i].Name.Substring(1))))
+						continue;
+					SourceImage=new Bitmap(filesInfo[i].FullName);
+					GetUISettings();
+					// do the processing
+					PMWorkClass.SetUp(m_ImagesInfo,(Bitmap)SourceImage.Clone(),p_Param);
+					PMWorkClass.DoMatching();
+					// save the outoputs
+					string outputFileName=filesInfo[i].DirectoryName +Path.DirectorySeparatorChar+"_" +filesInfo[i].Name;
+					PMWorkClass.SaveImage(PMWorkClass.OutputImage,outputFileName,(int)numericUpDownJpgQuality.Value);
+				}
+			}
+			catch(Exception excp)
+			{
+				MessageBox.Show(this,"The sequence stopped: "+excp.Message,"Image Mosaic");
 			}
 		}
 
 		private void buttonMosaicInfo_Click(object sender, System.EventArgs e)
 		{
-			SourceImage=new Bitmap(textImageFile.Text);
-			GetUISettings();
+			try
+			{
+				SourceImage=new Bitmap(textImageFile.Text);
+				GetUISettings();
+			}
+			catch(Exception excp)
+			{
+				MessageBox.Show(this,"Cannot read the source image or the settings: "+excp.Message,"Image Mosaic");
+				return;
+			}
 			textBoxInfo.Text="";
 			// Integer division counts only whole blocks; for example 1000x750 with 32x32 blocks
 			// gives 31*23 = 713.

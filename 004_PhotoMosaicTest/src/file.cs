@@ -27,9 +27,8 @@ namespace PhotoMosaicTest
 		{
 			try {
 				IFormatter formatter = new SoapFormatter();
-				Stream stream = new FileStream(fileName, FileMode.Create, FileAccess.Write, FileShare.None);
-				formatter.Serialize(stream, this);
-				stream.Close();
+				using (Stream stream = new FileStream(fileName, FileMode.Create, FileAccess.Write, FileShare.None))
+					formatter.Serialize(stream, this);
 			}
 			catch (Exception)
 			{
@@ -539,7 +538,19 @@ namespace PhotoMosaicTest
 			if(listViewFileList.SelectedItems!= null)
 				if(listViewFileList.SelectedItems.Count>0)
 				{
-					pictureBoxSelectedImage.Image = Image.FromFile(listViewFileList.SelectedItems[0].Text);
+					// The image shown before is let go; a file that cannot be read is reported and
+					// the entry's colours are still painted.
+					Image previous = pictureBoxSelectedImage.Image;
+					try
+					{
+						pictureBoxSelectedImage.Image = Image.FromFile(listViewFileList.SelectedItems[0].Text);
+					}
+					catch(Exception ex)
+					{
+						pictureBoxSelectedImage.Image = null;
+						System.Windows.Forms.MessageBox.Show("Error opening: "+listViewFileList.SelectedItems[0].Text+"\nError message:"+ex.Message);
+					}
+					if(previous != null) previous.Dispose();
 
 					if(m_ImagesCollection != null)
 					{
@@ -551,7 +562,9 @@ namespace PhotoMosaicTest
 							
 							//paint the mean
 							Graphics gr = Graphics.FromHwnd(panelTransformMean.Handle);
-							gr.FillRectangle(new SolidBrush(imgl.m_info.Mean),0,0,panelTransform.Width,panelTransform.Height);
+							using(SolidBrush brush = new SolidBrush(imgl.m_info.Mean))
+								gr.FillRectangle(brush,0,0,panelTransform.Width,panelTransform.Height);
+							gr.Dispose();
 
 							//paint the fractal
 							ImageBlockInfoEx ii = (ImageBlockInfoEx)imgl.m_info;
@@ -563,12 +576,14 @@ namespace PhotoMosaicTest
 								{
 									int p_y = panelTransform.Width / c.GetLength(0);
 									int p_x = panelTransform.Height / c.GetLength(1);
-									gr.FillRectangle(new SolidBrush(c[i,j]),
-										i*p_y,
-										j*p_x,
-										(i+1)*p_y,
-										(j+1)*p_x);
+									using(SolidBrush brush = new SolidBrush(c[i,j]))
+										gr.FillRectangle(brush,
+											i*p_y,
+											j*p_x,
+											(i+1)*p_y,
+											(j+1)*p_x);
 								}
+							gr.Dispose();
 						}
 					}
 				}
@@ -640,11 +655,19 @@ namespace PhotoMosaicTest
 				saveFileDialogImageCollection.FileName = FileName;
 				if(saveFileDialogImageCollection.ShowDialog(this) == DialogResult.OK)
 				{
-					Stream str = File.Open(saveFileDialogImageCollection.FileName, FileMode.Create);
-					BinaryFormatter bf = new BinaryFormatter();
-					bf.Serialize(str,m_ImagesCollection);
-					str.Close();
-					FileName=saveFileDialogImageCollection.FileName;
+					try
+					{
+						using(Stream str = File.Open(saveFileDialogImageCollection.FileName, FileMode.Create))
+						{
+							BinaryFormatter bf = new BinaryFormatter();
+							bf.Serialize(str,m_ImagesCollection);
+						}
+						FileName=saveFileDialogImageCollection.FileName;
+					}
+					catch(Exception ex)
+					{
+						System.Windows.Forms.MessageBox.Show(this,"Error saving: "+saveFileDialogImageCollection.FileName+"\nError message:"+ex.Message, "Image Mosaic");
+					}
 				}
 			}
 		}
@@ -667,9 +690,14 @@ namespace PhotoMosaicTest
 
 		private void menuItemProcess_Click(object sender, System.EventArgs e)
 		{
-			
+			// One run at a time: the runs share the static image list.
+			if(WorkThread != null && WorkThread.IsAlive) return;
 			ts = new ThreadStart(TrasformImages);
-			CollectionRank = int.Parse(textBoxRank.Text);
+			if(!int.TryParse(textBoxRank.Text, out CollectionRank))
+			{
+				System.Windows.Forms.MessageBox.Show(this,"CMP Rank must be a whole number", "Image Mosaic");
+				return;
+			}
 
 			ImagesList = new string[listViewFileList.Items.Count];
 			for(int i=0;i<listViewFileList.Items.Count;i++)
@@ -703,6 +731,12 @@ namespace PhotoMosaicTest
 		}
 		private void EndProcessingCallback(object sender, System.EventArgs e)
 		{
+			// Called on the worker thread; the collection is changed on the UI thread only.
+			if(InvokeRequired)
+			{
+				BeginInvoke(EndProcessing, new object[]{sender, e});
+				return;
+			}
 			PMEventArgs pme = (PMEventArgs)(object)e;
 			if(m_ImagesCollection == null) m_ImagesCollection =(ArrayList)pme.Data;
 			else m_ImagesCollection.AddRange((ArrayList)pme.Data);
